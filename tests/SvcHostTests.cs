@@ -1,4 +1,3 @@
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
@@ -10,20 +9,30 @@ namespace Tests
 {
     public class SvcHostTests
     {
+        // One host for all: once Mono's test host has served metadata, it no longer reads the services config.
         [Fact]
-        public void OpenServiceHostOpensTheConfiguredServiceAndCloseServiceHostClosesIt()
+        public void OpenedServiceIsReachedWithOrWithoutTheLastSlashUntilClosed()
         {
             ServiceHost host = Host.OpenServiceHost<EchoService>();
             Assert.Equal(CommunicationState.Opened, host.State);
+            Assert.Equal("echo: a", Client.ConnectTo<IEcho>("http://127.0.0.1:8731/Echo/").Echo("a"));
+            Assert.Equal("echo: b", Client.ConnectTo<IEcho>("http://127.0.0.1:8731/Echo").Echo("b"));
             Host.CloseServiceHost(host);
             Assert.Equal(CommunicationState.Closed, host.State);
-            Host.CloseServiceHost(null);
         }
 
         [Fact]
-        public void OpenServiceHostGivesNullForAServiceTheConfigDoesNotDescribe()
+        public void OpenServiceHostGivesNullForAServiceTheConfigDoesNotDescribeAndCloseServiceHostTakesIt()
         {
-            Assert.Null(Host.OpenServiceHost<SvcHostTests>());
+            ServiceHost host = Host.OpenServiceHost<SvcHostTests>();
+            Assert.Null(host);
+            Host.CloseServiceHost(host);
+        }
+
+        [Fact]
+        public void ConnectToGivesNullWhereNoServiceListens()
+        {
+            Assert.Null(Client.ConnectTo<IEcho>("http://127.0.0.1:8739/Echo/"));
         }
 
         [Fact]
