@@ -27,6 +27,11 @@ namespace SvcHost
             catch (Exception e)
             {
                 string message = e.Message;
+                if (host != null)
+                {
+                    host.Abort();
+                }
+
                 host = null;
             }
 
@@ -113,7 +118,7 @@ namespace SvcHost
 
         private static string ExtractAddress(string uri)
         {
-            return uri.Split(':')[1].Replace("//", string.Empty);
+            return new Uri(uri).Host;
         }
     }
 }
