@@ -24,9 +24,8 @@ namespace SvcHost
                 host = new ServiceHost(typeof(T));
                 host.Open();
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string message = e.Message;
                 if (host != null)
                 {
                     host.Abort();
